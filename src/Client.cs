@@ -1,0 +1,8 @@
+namespace BraneVia
+{
+    public class Client
+    {
+        public int ClientId { get; set; }
+        public string LibelléClient { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace BraneVia
+{
+    public class Personnel
+    {
+        public int PersonnelId { get; set; }
+    }
+}

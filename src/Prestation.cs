@@ -1,0 +1,7 @@
+namespace BraneVia
+{
+    public class Prestation
+    {
+        public int PrestationId { get; set; }
+    }
+}

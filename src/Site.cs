@@ -1,0 +1,7 @@
+namespace BraneVia
+{
+    public class Site
+    {
+        public int SiteId { get; set; }
+    }
+}
