@@ -45,6 +45,9 @@ namespace BraneVia {
 			// aapt resource value: 0x7f010006
 			public const int Save = 2130771974;
 			
+			// aapt resource value: 0x7f010008
+			public const int Picture = 2130771976;
+			
 			// aapt resource value: 0x7f010007
 			public const int Signature = 2130771975;
 			
@@ -61,20 +64,26 @@ namespace BraneVia {
 			// aapt resource value: 0x7f020008
 			public const int btnSave = 2130837512;
 			
+			// aapt resource value: 0x7f020017
+			public const int btnSaveSignature = 2130837527;
+			
 			// aapt resource value: 0x7f020000
-			public const int ButtonCamera = 2130837504;
+			public const int buttonCamera = 2130837504;
+			
+			// aapt resource value: 0x7f020018
+			public const int buttonFin = 2130837528;
 			
 			// aapt resource value: 0x7f020001
 			public const int ButtonSave = 2130837505;
 			
 			// aapt resource value: 0x7f020002
-			public const int ButtonSignature = 2130837506;
+			public const int buttonSignature = 2130837506;
 			
 			// aapt resource value: 0x7f020003
-			public const int ButtonSoundStart = 2130837507;
+			public const int buttonSoundStart = 2130837507;
 			
 			// aapt resource value: 0x7f020004
-			public const int ButtonSoundStop = 2130837508;
+			public const int buttonSoundStop = 2130837508;
 			
 			// aapt resource value: 0x7f020005
 			public const int ClientButton = 2130837509;
@@ -91,8 +100,17 @@ namespace BraneVia {
 			// aapt resource value: 0x7f02000c
 			public const int interventionIdText = 2130837516;
 			
+			// aapt resource value: 0x7f020019
+			public const int labelInterventionId = 2130837529;
+			
+			// aapt resource value: 0x7f02001a
+			public const int labelLibelléSite = 2130837530;
+			
 			// aapt resource value: 0x7f02000d
 			public const int linearText = 2130837517;
+			
+			// aapt resource value: 0x7f02001b
+			public const int listViewImages = 2130837531;
 			
 			// aapt resource value: 0x7f020006
 			public const int MyButton = 2130837510;
@@ -103,8 +121,14 @@ namespace BraneVia {
 			// aapt resource value: 0x7f02000f
 			public const int rootView = 2130837519;
 			
+			// aapt resource value: 0x7f02001c
+			public const int scrollViewCritères = 2130837532;
+			
 			// aapt resource value: 0x7f020010
 			public const int signatureView = 2130837520;
+			
+			// aapt resource value: 0x7f02001d
+			public const int signaturePad = 2130837533;
 			
 			// aapt resource value: 0x7f020007
 			public const int SimpleList1 = 2130837511;
@@ -138,10 +162,10 @@ namespace BraneVia {
 		public partial class Layout {
 			
 			// aapt resource value: 0x7f030000
-			public const int InterventionLayout = 2130903040;
+			public const int Intervention = 2130903040;
 			
 			// aapt resource value: 0x7f030001
-			public const int SignatureLayout = 2130903041;
+			public const int Signature = 2130903041;
 			
 			// aapt resource value: 0x7f030002
 			public const int BraneVia = 2130903042;
