@@ -14,8 +14,8 @@ using Xunit;
 namespace BraneVia.Tests
 {
     // Each test gets a home folder of its own (the BraneVia folder is made in its Documents, the
-    // SpecialFolder.Personal of .NET on Linux), the SolveDex
-    // stand-in on a database that the test makes, and a new host.
+    // SpecialFolder.Personal of .NET on Linux), the SolveDex stand-in on a database that the test
+    // makes, and a new host.
     public abstract class AppTest : IDisposable
     {
         const string Sql = @"

@@ -17,7 +17,7 @@ namespace BraneVia.Tests
 {
     public class InterventionTests : AppTest
     {
-        Execution Saved() => JsonConvert.DeserializeObject<Execution>(File.ReadAllText(System.IO.Path.Combine(Folder, "5.json")));
+        Execution Saved() => JsonConvert.DeserializeObject<Execution>(File.ReadAllText(Path.Combine(Folder, "5.json")));
 
         static string[] Values(Execution execution) => execution.CritèreValeurChoisies.Select(c => c.NomCritère + "=" + c.ValeurChoisie).ToArray();
 
@@ -57,7 +57,7 @@ namespace BraneVia.Tests
 
             var list = Assert.IsType<BraneViaActivity>(Host.Top);
             Assert.True(list.ListView.GetChildAt(0).FindViewById<View>(Resource.Id.MyButton).Enabled);
-            Assert.False(File.Exists(System.IO.Path.Combine(Folder, "5.json")));
+            Assert.False(File.Exists(Path.Combine(Folder, "5.json")));
         }
 
         [Fact]
@@ -86,7 +86,7 @@ namespace BraneVia.Tests
         public void CameraPictureIsSavedAndListedNewestFirst()
         {
             Directory.CreateDirectory(Folder);
-            using (var older = File.Create(System.IO.Path.Combine(Folder, "5.20200101000000.jpg")))
+            using (var older = File.Create(Path.Combine(Folder, "5.20200101000000.jpg")))
                 Bitmap.CreateBitmap(4, 4, Bitmap.Config.Argb8888).Compress(Bitmap.CompressFormat.Jpeg, 100, older);
             var screen = Open();
 
@@ -100,7 +100,7 @@ namespace BraneVia.Tests
             var images = screen.FindViewById<ListView>(Resource.Id.listViewImages);
             Assert.Equal(2, images.ChildCount);
             images.GetChildAt(0).PerformClick();
-            Assert.Equal(System.IO.Path.GetFileName(picture), Host.Shown.Single());
+            Assert.Equal(Path.GetFileName(picture), Host.Shown.Single());
 
             Tap(Resource.Id.buttonCamera);
             Host.Answer(Result.Canceled, null);

@@ -61,7 +61,7 @@ namespace BraneVia.Tests
         {
             var list = Start();
             list.ListView.GetChildAt(0).FindViewById<View>(Resource.Id.imageItem).PerformClick();
-            Assert.Equal("com.google.zxing.client.android.SCAN", Host.Sent.Single().Action);
+            Assert.Equal(("com.google.zxing.client.android.SCAN", "com.google.zxing.client.android"), (Host.Sent.Single().Action, Host.Sent.Single().Package));
 
             Host.Answer(Result.Ok, new Intent().PutExtra("SCAN_RESULT", "BC-A"));
 

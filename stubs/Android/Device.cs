@@ -28,7 +28,6 @@ namespace Android.Graphics
         public enum CompressFormat { Jpeg, Png }
 
         public int Width => Value.Width;
-        public int Height => Value.Height;
         public static Bitmap CreateBitmap(int width, int height, Config config) => new Bitmap(new SKBitmap(width, height));
         public bool Compress(CompressFormat format, int quality, Stream stream) =>
             Value.Encode(stream, format == CompressFormat.Png ? SKEncodedImageFormat.Png : SKEncodedImageFormat.Jpeg, quality);
@@ -100,8 +99,7 @@ namespace Android.Locations
 
     public class Location
     {
-        public Location(string provider) => Provider = provider;
-        public string Provider { get; }
+        public Location(string provider) { }
         public double Latitude { get; set; }
         public double Longitude { get; set; }
     }

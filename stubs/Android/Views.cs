@@ -57,12 +57,7 @@ namespace Android.Views
         public class LayoutParams
         {
             public const int MatchParent = -1, WrapContent = -2;
-            public int Width, Height;
-            public LayoutParams(int width, int height)
-            {
-                Width = width;
-                Height = height;
-            }
+            public LayoutParams(int width, int height) { }
         }
     }
 
