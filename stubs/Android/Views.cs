@@ -84,7 +84,7 @@ namespace Android.Views
             var type = assembly.GetType(name) ?? assembly.GetType("Android.Widget." + name) ?? assembly.GetType("Android.Views." + name);
             var view = (View)Activator.CreateInstance(type, context);
             var id = (string)element.Attribute(android + "id");
-            if (id != null) view.Id = Resources.Ids(context).First(i => i.Value == id.Split('/')[1]).Key;
+            if (id != null) view.Id = Resources.Value(context, "Id", id.Split('/')[1]);
             if (view is Widget.TextView text && element.Attribute(android + "text") is XAttribute value) text.Text = value.Value;
             foreach (var child in element.Elements()) ((ViewGroup)view).AddView(Make(child));
             return view;
@@ -98,6 +98,9 @@ namespace Android.Views
 
         internal static string Name(Context context, string kind, int value) =>
             Of(context).GetNestedType(kind).GetFields().First(f => (int)f.GetValue(null) == value).Name;
+
+        internal static int Value(Context context, string kind, string name) =>
+            (int)Of(context).GetNestedType(kind).GetField(name).GetValue(null);
 
         internal static Dictionary<int, string> Ids(Context context) =>
             Of(context).GetNestedType("Id").GetFields().ToDictionary(f => (int)f.GetValue(null), f => f.Name);
