@@ -18,8 +18,8 @@ namespace BraneVia
         public String DatabaseName;
         public int CodeClient;
         public String Terminal;
-        private const int ScanRequestCode = 7;
-        private const int InterventionRequestCode = 10;
+        public const int ScanRequestCode = 7;
+        public const int InterventionRequestCode = 10;
         private InterventionListAdapter adapter;
 
         protected override void OnCreate(Bundle bundle)

@@ -127,7 +127,7 @@ namespace BraneVia
                 intent.SetPackage("com.google.zxing.client.android");
                 intent.PutExtra("SCAN_MODE", "SCAN_MODE");
 
-                this.context.StartActivityForResult(intent, 7);
+                this.context.StartActivityForResult(intent, BraneViaActivity.ScanRequestCode);
                 this.currentInterventionId = int.Parse(((sender as ImageButton).Tag).ToString());
 
             }
@@ -206,7 +206,7 @@ namespace BraneVia
 
                 intent.PutExtra("LibelléSite", listInterventions.First(it => it.InterventionId == interventionId).LibelléSite);
                 intent.PutExtra("MyCriteres", JsonConvert.SerializeObject(allCriteres.Where(c => c.PrestationId == listInterventions.First(it => it.InterventionId == interventionId).PrestationId)));
-                this.context.StartActivityForResult(intent, 10);
+                this.context.StartActivityForResult(intent, BraneViaActivity.InterventionRequestCode);
 
             }
             catch (Exception ex)
