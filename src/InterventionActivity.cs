@@ -142,7 +142,9 @@ namespace BraneVia
                     _recorder.Stop();
                     _recorder.Reset();
 
-                    // The note just recorded is played back straight away.
+                    // The note just recorded is played back straight away, after the one still
+                    // playing is stopped.
+                    _player.Reset();
                     _player.SetDataSource(soundPath);
                     _player.Prepare();
                     _player.Start();
@@ -153,7 +155,9 @@ namespace BraneVia
                 {
                     // The end time must be set before SaveData so it is written to the JSON file.
                     execution.FinIntervention = DateTime.Now;
-                    SaveData();
+                    // If the file cannot be written, the screen stays open so nothing is lost.
+                    if (!SaveData())
+                        return;
 
                     Intent intent = new Intent(this, typeof(InterventionListAdapter));
                     intent.PutExtra("executedInterventionId", interventionId);
@@ -459,7 +463,7 @@ namespace BraneVia
             }
         }
 
-        private void SaveData()
+        private bool SaveData()
         {
             try
             {
@@ -474,10 +478,12 @@ namespace BraneVia
                     localStreamWriter.WriteLine(JsonConvert.SerializeObject(execution, jsonSerializerSettings));
                     localStreamWriter.Close();
                 }
+                return true;
             }
             catch (Exception e)
             {
                 Toast.MakeText(ApplicationContext, "Avertissement3: " + e.Message, ToastLength.Long).Show();
+                return false;
             }
         }
 
@@ -512,7 +518,8 @@ namespace BraneVia
                 // started without a result.
                 LoadImages();
                 // A minimum time and distance of 0 asks for every update the provider sends.
-                _locationManager.RequestLocationUpdates(_locationProvider, 0, 0, this);
+                if (!string.IsNullOrEmpty(_locationProvider))
+                    _locationManager.RequestLocationUpdates(_locationProvider, 0, 0, this);
 
                 _recorder = new MediaRecorder(); // Initial state.
                 _player = new MediaPlayer();
@@ -537,7 +544,9 @@ namespace BraneVia
                 _locationManager.RemoveUpdates(this);
 
                 // Releasing on every pause frees the microphone and player while the screen is
-                // hidden.
+                // hidden. A recording ends with it, so record is the enabled button again.
+                buttonSoundStart.Enabled = true;
+                buttonSoundStop.Enabled = false;
                 _player.Release();
                 _recorder.Release();
                 _player.Dispose();

@@ -147,7 +147,7 @@ namespace BraneVia
             {
                 string interventionId = (sender as TextView).Text;
 
-                var PDFIntent = new Intent(Intent.ActionView, Android.Net.Uri.Parse(string.Format("http://app.example/SolveDex/App_Files/{0}/Images/Interventions/{1}.pdf", (this.context as BraneViaActivity).DatabaseName, interventionId)));
+                var PDFIntent = new Intent(Intent.ActionView, Android.Net.Uri.Parse(string.Format("https://app.example/SolveDex/App_Files/{0}/Images/Interventions/{1}.pdf", (this.context as BraneViaActivity).DatabaseName, interventionId)));
                 this.context.StartActivityForResult(PDFIntent, 3);
             }
             catch (System.Exception ex)
@@ -162,7 +162,7 @@ namespace BraneVia
             {
                 string siteid = (sender as View).Tag.ToString();
 
-                var PDFIntent = new Intent(Intent.ActionView, Android.Net.Uri.Parse(string.Format("http://app.example/SolveDex/App_Files/{0}/Images/Sites/{1}.pdf", (this.context as BraneViaActivity).DatabaseName, siteid)));
+                var PDFIntent = new Intent(Intent.ActionView, Android.Net.Uri.Parse(string.Format("https://app.example/SolveDex/App_Files/{0}/Images/Sites/{1}.pdf", (this.context as BraneViaActivity).DatabaseName, siteid)));
                 this.context.StartActivityForResult(PDFIntent, 3);
             }
             catch (System.Exception ex)
@@ -177,7 +177,7 @@ namespace BraneVia
             {
                 string addresse = (sender as View).Tag.ToString();
 
-                var myIntent = new Intent(Intent.ActionView, Android.Net.Uri.Parse(string.Format("google.navigation:q={0}", addresse)));
+                var myIntent = new Intent(Intent.ActionView, Android.Net.Uri.Parse(string.Format("google.navigation:q={0}", System.Uri.EscapeDataString(addresse))));
                 this.context.StartActivityForResult(myIntent, 3);
             }
             catch (Exception ex)

@@ -17,7 +17,9 @@ namespace BraneVia
             if (!request.Contains(String.Format("{0}=", key)))
                 return String.Empty;
 
-            var kvp = request.Split("&".ToCharArray()).First(f => f.StartsWith(key + "="));
+            var kvp = request.Split("&".ToCharArray()).FirstOrDefault(f => f.StartsWith(key + "="));
+            if (kvp == null)
+                return String.Empty;
 
             return kvp.Substring(key.Length + 1, kvp.Length - key.Length - 1);
         }

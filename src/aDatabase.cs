@@ -14,11 +14,9 @@ namespace BraneVia
         {
             try
             {
-                var client = new ExtendedWebClient();
+                using var client = new ExtendedWebClient();
                 byte[] response = client.DownloadData(String.Format("http://{0}/SolveDex/ReqGetData?databaseName={1}&sql={2}", AppEndPoint, DatabaseName, Uri.EscapeDataString(sql)));
                 var ret = Encoding.UTF8.GetString(response);
-
-                client.Dispose();
 
                 return ret;
             }
@@ -65,7 +63,7 @@ namespace BraneVia
 
                 ret = ret.AllStringAfter("&json=");
 
-                if (!typeof(T).IsGenericList())
+                if (!typeof(T).IsGenericList() && !typeof(T).IsArray && !typeof(T).IsInterface)
                     ret = ret.Substring(1, ret.Length - 2);
 
                 return JsonConvert.DeserializeObject<T>(ret);
@@ -81,12 +79,10 @@ namespace BraneVia
         {
             try
             {
-                var client = new ExtendedWebClient();
+                using var client = new ExtendedWebClient();
                 byte[] response = client.DownloadData(String.Format("http://{0}/SolveDex/ReqExecuteNonQuery?databaseName={1}&sql={2}", AppEndPoint, DatabaseName, Uri.EscapeDataString(sql)));
 
                 var ret = Encoding.UTF8.GetString(response);
-
-                client.Dispose();
 
                 var error = ret.QueryString("error");
 

@@ -124,6 +124,29 @@ namespace BraneVia.Tests
         }
 
         [Fact]
+        public void VoiceNotesWorkWithoutGpsOverAPlayingNoteAndAfterAPause()
+        {
+            Host.LocationManager.GpsEnabled = false;
+            Host.PlaybackEndsAtOnce = false;
+            var screen = Open();
+            for (int i = 0; i < 2; i++)
+            {
+                Assert.True(Tap(Resource.Id.buttonSoundStart));
+                Assert.True(Tap(Resource.Id.buttonSoundStop));
+            }
+
+            // The signature screen pauses this one during a recording.
+            Tap(Resource.Id.buttonSoundStart);
+            Tap(Resource.Id.buttonSignature);
+            Host.Back();
+
+            Assert.Same(screen, Host.Top);
+            Assert.False(screen.FindViewById<View>(Resource.Id.buttonSoundStop).Enabled);
+            Assert.True(Tap(Resource.Id.buttonSoundStart));
+            Assert.True(Tap(Resource.Id.buttonSoundStop));
+        }
+
+        [Fact]
         public void SignatureIsSavedOnceDrawnAndListedOnResume()
         {
             var screen = Open();

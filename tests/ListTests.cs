@@ -50,9 +50,9 @@ namespace BraneVia.Tests
             }
 
             Assert.All(Host.Sent, i => Assert.Equal(Intent.ActionView, i.Action));
-            Assert.Equal(new[] { "google.navigation:q=1 rue A",
-                    "http://app.example/SolveDex/App_Files/Test/Images/Interventions/5.pdf",
-                    "http://app.example/SolveDex/App_Files/Test/Images/Sites/40.pdf" },
+            Assert.Equal(new[] { "google.navigation:q=1%20rue%20A",
+                    "https://app.example/SolveDex/App_Files/Test/Images/Interventions/5.pdf",
+                    "https://app.example/SolveDex/App_Files/Test/Images/Sites/40.pdf" },
                 Host.Sent.Select(i => i.Data.ToString()));
         }
 

@@ -1,6 +1,7 @@
 // Stand-in for the device's parts of the Android platform (Mono.Android), which cannot run here:
 // bitmaps drawn with SkiaSharp (Android draws with Skia), a recorder and player without microphone
-// or speaker, and one "gps" location provider fed with SetTestProviderLocation.
+// or speaker, and one "gps" location provider, which can be switched off, fed with
+// SetTestProviderLocation.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -54,14 +55,23 @@ namespace Android.Media
     public class MediaRecorder : IDisposable
     {
         string path;
+        bool recording;
         public void SetAudioSource(AudioSource audioSource) { }
         public void SetOutputFormat(OutputFormat outputFormat) { }
         public void SetAudioEncoder(AudioEncoder audioEncoder) { }
         public void SetOutputFile(string path) => this.path = path;
         public void Prepare() { }
         // There is no microphone: the recording is an empty file.
-        public void Start() => File.Create(path).Dispose();
-        public void Stop() { }
+        public void Start()
+        {
+            File.Create(path).Dispose();
+            recording = true;
+        }
+        public void Stop()
+        {
+            if (!recording) throw new InvalidOperationException("MediaRecorder is not recording");
+            recording = false;
+        }
         public void Reset() => path = null;
         public void Release() { }
         public void Dispose() { }
@@ -79,8 +89,11 @@ namespace Android.Media
             source = path;
         }
         public void Prepare() { }
-        // There is no speaker: playback ends at once.
-        public void Start() => Completion?.Invoke(this, EventArgs.Empty);
+        // There is no speaker: playback ends at once, unless the host keeps notes playing.
+        public void Start()
+        {
+            if (Android.App.Host.Current.PlaybackEndsAtOnce) Completion?.Invoke(this, EventArgs.Empty);
+        }
         public void Reset() => source = null;
         public void Release() { }
         public void Dispose() { }
@@ -115,8 +128,10 @@ namespace Android.Locations
         Location last;
         readonly List<ILocationListener> listeners = new List<ILocationListener>();
 
-        // The one provider, "gps", is enabled and fine.
-        public IList<string> GetProviders(Criteria criteria, bool enabledOnly) => new List<string> { GpsProvider };
+        public bool GpsEnabled { get; set; } = true;
+
+        // The one provider, "gps", is fine.
+        public IList<string> GetProviders(Criteria criteria, bool enabledOnly) => enabledOnly && !GpsEnabled ? new List<string>() : new List<string> { GpsProvider };
         public Location GetLastKnownLocation(string provider) => Check(provider) ? last : null;
         public void RequestLocationUpdates(string provider, long minTime, float minDistance, ILocationListener listener)
         {

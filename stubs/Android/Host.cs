@@ -29,6 +29,8 @@ namespace Android.App
 
         public static Host Current { get; private set; }
         public LocationManager LocationManager { get; } = new LocationManager();
+        // False keeps a note playing until its player is reset, as a long note would.
+        public bool PlaybackEndsAtOnce { get; set; } = true;
         public List<Intent> Sent { get; } = new List<Intent>();
         public List<string> Shown { get; } = new List<string>();
         // Null while another app is on top.
